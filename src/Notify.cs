@@ -50,7 +50,7 @@ namespace QrSample
 					try
 					{
 						Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, 0);
-						adapter.Add(new OneComment(false, "holaa asdadasdasdadasdasdasdasda"));
+						adapter.Add(new OneComment(false, prefs.GetString("last_msg", "")));
 						// Scrolls to the newest entry; Count comes from the adapter's own list.
 						lv.SetSelection(lv.Count - 1);
 						MediaPlayer mediaPlayer = MediaPlayer.Create(this, Resource.Raw.ring);

@@ -104,6 +104,7 @@ namespace QrSample
                 // clears.
                 editor.PutString("last_msg", rt);
                 editor.Commit();
+                s.Notify(rt);
             }
             catch
             {
