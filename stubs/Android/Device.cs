@@ -173,7 +173,7 @@ namespace Android
 				case "online": Online = true; break;
 				case "push": Push(arg); break;
 				case "notification": Invoke(() => StartActivity(Notification.Intent)); break;
-				case "screen": Invoke(() => { Print("label: " + Label(Shown)); Dump(Shown.Content, ""); }); break;
+				case "screen": Invoke(() => { Print("label: " + Label(Shown)); Dump(Shown.Content ?? new View(), ""); }); break;
 				default: Print("unknown: " + line); break;
 			}
 		}
