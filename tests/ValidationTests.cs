@@ -71,8 +71,8 @@ namespace Tests
 		[Fact]
 		public void MainRegistersWithGcmOnceAndTheFirstValidationSendsTheId()
 		{
-			var gcm = Device.Preferences["com.google.android.gcm"];
 			string id = GcmId();
+			var gcm = Device.Preferences["com.google.android.gcm"];
 			App.Clear();
 			int kept = Program.Kept.Count;
 			gcm.Clear();
