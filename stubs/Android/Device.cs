@@ -92,18 +92,18 @@ namespace Android
 			Activity before = Shown, activity = (Activity)Activator.CreateInstance(intent.Component);
 			activity.Intent = intent;
 			Screens.Add(activity);
-			Print("screen: " + Label(activity));
+			Print("screen: " + Info(activity).Label);
 			activity.Open();
 			if (before != null)
 			{
-				bool noHistory = before.GetType().GetCustomAttribute<ActivityAttribute>().NoHistory;
+				bool noHistory = Info(before).NoHistory;
 				if (noHistory)
 					Screens.Remove(before);
 				before.Close(noHistory);
 			}
 		}
 
-		static string Label(Activity activity) => activity.GetType().GetCustomAttribute<ActivityAttribute>().Label;
+		static ActivityAttribute Info(Activity activity) => activity.GetType().GetCustomAttribute<ActivityAttribute>();
 
 		public static void Kill()
 		{
@@ -173,7 +173,7 @@ namespace Android
 				case "online": Online = true; break;
 				case "push": Push(arg); break;
 				case "notification": Invoke(() => StartActivity(Notification.Intent)); break;
-				case "screen": Invoke(() => { Print("label: " + Label(Shown)); Dump(Shown.Content ?? new View(), ""); }); break;
+				case "screen": Invoke(() => { Print("label: " + Info(Shown).Label); Dump(Shown.Content ?? new View(), ""); }); break;
 				default: Print("unknown: " + line); break;
 			}
 		}
