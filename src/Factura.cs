@@ -155,6 +155,10 @@ namespace QrSample
                         this.cs.ConsultaCompleted+=call;
                         this.cs.ConsultaAsync(query, parame);
                     }
+                    else
+                    {
+                        pd.Cancel();
+                    }
 				}
 				else
 				{
@@ -296,6 +300,7 @@ namespace QrSample
 				d.Show();
 
                 MediaPlayer mediaPlayer = MediaPlayer.Create(this, Resource.Raw.notify);
+				mediaPlayer.Completion += delegate { mediaPlayer.Release(); };
 				mediaPlayer.Start();
 			});
         }

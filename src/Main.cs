@@ -98,6 +98,7 @@ namespace QrSample
 				d.Show();
 
 				MediaPlayer mediaPlayer = MediaPlayer.Create(this, Resource.Raw.notify);
+				mediaPlayer.Completion += delegate { mediaPlayer.Release(); };
 				mediaPlayer.Start();
 			});
 		}

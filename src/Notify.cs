@@ -77,11 +77,11 @@ namespace QrSample
 		}
 
 		/// <summary>
-		/// Returning false leaves every key, Back included, to default handling.
+		/// Every key, Back included, is left to default handling.
 		/// </summary>
 		public override bool DispatchKeyEvent(KeyEvent e)
 		{
-			return false;
+			return base.DispatchKeyEvent(e);
 		}
 		private void task1(object sender, EventArgs eventArgs)
 		{

@@ -141,6 +141,7 @@ namespace QrSample
 			notificationManager.Notify(0, notification);        // Auto cancel will remove it when the notification is clicked
 
 			MediaPlayer mediaPlayer = MediaPlayer.Create(this, Resource.Raw.notify);
+			mediaPlayer.Completion += delegate { mediaPlayer.Release(); };
 			mediaPlayer.Start();
 
 			Vibrator v = (Vibrator)this.GetSystemService(Context.VibratorService);

@@ -50,6 +50,9 @@ namespace Tests
 			Wait("sound: ring");
 			Device.Command("screen");
 			Wait("row 0 comment: Hola on bubble_b");
+			Device.Command("back");
+			Assert.Empty(Device.Screens);
+			Device.Command("notification");
 			Device.Command("tap msg_back");
 			Wait("exit");
 			Assert.Empty(App);

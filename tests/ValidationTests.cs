@@ -1,7 +1,9 @@
 using System;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using Android;
+using QrSample;
 using Servers;
 using Xunit;
 
@@ -18,6 +20,9 @@ namespace Tests
 			Assert.Equal("XAXX010101000", Field("resulttext2"));
 			Assert.Equal("$1,234.50", Field("resulttext3"));
 			Assert.Equal("ad662d33-6934-459c-a128-bdf0393e0f44", Field("resulttext4"));
+			Scan("buttonC", "Hola");
+			var pd = (Android.App.ProgressDialog)typeof(Factura).GetField("pd", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Device.Shown);
+			Until(() => !pd.IsShowing);
 		}
 
 		[Fact]

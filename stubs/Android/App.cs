@@ -213,12 +213,14 @@ namespace Android.App
 	// It shows its layout and no title or message, so nothing of it is printed.
 	public class ProgressDialog
 	{
+		public bool IsShowing;
+
 		public ProgressDialog(Context context) { }
 
-		public void Show() { }
+		public void Show() => IsShowing = true;
 		public void SetCancelable(bool flag) { }
 		public void SetContentView(int layoutResID) => Device.Inflate(layoutResID);
-		public void Cancel() { }
+		public void Cancel() => IsShowing = false;
 	}
 
 	[Flags]

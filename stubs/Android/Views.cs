@@ -115,6 +115,8 @@ namespace Android.Media
 	{
 		string name;
 
+		public event EventHandler Completion;
+
 		// Null where the app holds no such raw resource.
 		public static MediaPlayer Create(Context context, int resid)
 		{
@@ -122,7 +124,9 @@ namespace Android.Media
 			return Device.App.GetManifestResourceNames().Any(n => n.StartsWith(name + ".")) ? new MediaPlayer { name = name } : null;
 		}
 
-		public void Start() => Device.Print("sound: " + name);
+		public void Start() { Device.Print("sound: " + name); Completion?.Invoke(this, EventArgs.Empty); }
+
+		public void Release() { }
 	}
 }
 
