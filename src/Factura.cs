@@ -92,16 +92,14 @@ namespace QrSample
             }
 
             //Google Analytics
-            Google.Analytics.Tracking.EasyTracker easyTracker = Google.Analytics.Tracking.EasyTracker.GetInstance(this);
-			easyTracker.ActivityStart(this);
+            Google.Analytics.Tracking.EasyTracker.GetInstance(this).ActivityStart(this);
 			Google.Analytics.Tracking.GAServiceManager.Instance.SetLocalDispatchPeriod(5);
 		}
 
 		protected override void OnStop()
 		{
 			base.OnStop();
-			Google.Analytics.Tracking.EasyTracker easyTracker = Google.Analytics.Tracking.EasyTracker.GetInstance(this);
-			easyTracker.ActivityStop(this);
+			Google.Analytics.Tracking.EasyTracker.GetInstance(this).ActivityStop(this);
 		}
 
         private void task1(object sender, EventArgs eventArgs)

@@ -36,16 +36,14 @@ namespace QrSample
 			// Suscribe clears all earlier observers, so only this activity gets OnMessage until
 			// another screen subscribes.
 			PushHandlerService.Suscribe(this);
-			Google.Analytics.Tracking.EasyTracker easyTracker = Google.Analytics.Tracking.EasyTracker.GetInstance(this);
-			easyTracker.ActivityStart(this);
+			Google.Analytics.Tracking.EasyTracker.GetInstance(this).ActivityStart(this);
 			Google.Analytics.Tracking.GAServiceManager.Instance.SetLocalDispatchPeriod(5);
 		}
 
 		protected override void OnStop()
 		{
 			base.OnStop();
-			Google.Analytics.Tracking.EasyTracker easyTracker = Google.Analytics.Tracking.EasyTracker.GetInstance(this);
-			easyTracker.ActivityStop(this);
+			Google.Analytics.Tracking.EasyTracker.GetInstance(this).ActivityStop(this);
 		}
 
         private void task1(object sender, EventArgs eventArgs)

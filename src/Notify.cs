@@ -36,8 +36,7 @@ namespace QrSample
 		protected override void OnStart()
 		{
 			base.OnStart();
-			Google.Analytics.Tracking.EasyTracker easyTracker = Google.Analytics.Tracking.EasyTracker.GetInstance(this);
-			easyTracker.ActivityStart(this);
+			Google.Analytics.Tracking.EasyTracker.GetInstance(this).ActivityStart(this);
 			Google.Analytics.Tracking.GAServiceManager.Instance.SetLocalDispatchPeriod(5);
 
 			// The thread only posts to the UI thread, so the adapter and MediaPlayer calls still
@@ -67,8 +66,7 @@ namespace QrSample
 		protected override void OnStop()
 		{
 			base.OnStop();
-			Google.Analytics.Tracking.EasyTracker easyTracker = Google.Analytics.Tracking.EasyTracker.GetInstance(this);
-			easyTracker.ActivityStop(this);
+			Google.Analytics.Tracking.EasyTracker.GetInstance(this).ActivityStop(this);
 		}
 
 		protected override void OnResume()

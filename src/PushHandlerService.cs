@@ -57,7 +57,6 @@ namespace QrSample
 				PushClient.Register(obj, PushHandlerBroadcastReceiver.SENDER_IDS);
                 isReg = true;
             }
-            act = null;
             act = obj.GetType();
         }
 
@@ -129,8 +128,7 @@ namespace QrSample
 			// Instantiate the notification
 			Notification notification = new Notification(QrSample.Resource.Drawable.icon, title);
 
-			Intent i = null;
-			i = new Intent(this, typeof(Notify));
+			Intent i = new Intent(this, typeof(Notify));
 			
           // Request code 0 and notification id 0 are fixed, so each new message replaces the
           // previous notification.
