@@ -181,7 +181,7 @@ namespace QrSample
         private void call(object sender, ConsultaCompletedEventArgs ev){
             try
             {
-                if (!(ev.Cancelled))
+                if (!ev.Cancelled)
                 {
                     string[] userState = (string[])ev.UserState;
 
@@ -212,7 +212,7 @@ namespace QrSample
 						string id_dispositivo = PushClient.GetRegistrationId(this);
 						// An empty id means push registration has not finished yet; the send is
 						// tried again on a later query.
-						if (!(string.IsNullOrEmpty(id_dispositivo)))
+						if (!string.IsNullOrEmpty(id_dispositivo))
 						{
 							Servicio rr = new Servicio();
 							rr.Timeout = 20000;
@@ -250,7 +250,7 @@ namespace QrSample
 		{
 			try
 			{
-                if (!(ev.Cancelled))
+                if (!ev.Cancelled)
                 {
                     string[] userState = ev.Result;
                     Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, 0);
