@@ -11,8 +11,8 @@ namespace QrSample
     /// </summary>
     public class DiscussArrayAdapter : ArrayAdapter<OneComment>
     {
-        TextView countryName;
-        List<OneComment> countries = new List<OneComment>();
+        TextView commentText;
+        List<OneComment> comments = new List<OneComment>();
         LinearLayout wrapper;
         public DiscussArrayAdapter(Context c, int textViewResourceId) : base(c, textViewResourceId)
         {
@@ -24,7 +24,7 @@ namespace QrSample
         /// </summary>
         public void Add(OneComment obj)
         {
-            countries.Add(obj);
+            comments.Add(obj);
             base.Add(obj);
         }
 
@@ -32,13 +32,13 @@ namespace QrSample
         {
             get
             {
-                return countries.Count;
+                return comments.Count;
             }
         }
 
         public OneComment GetItem(int position)
         {
-            return countries[position];
+            return comments[position];
         }
 
         public override View GetView(int position, View convertView, ViewGroup parent)
@@ -56,11 +56,11 @@ namespace QrSample
 
             OneComment coment = GetItem(position);
 
-            countryName = (TextView)row.FindViewById(Resource.Id.comment);
+            commentText = (TextView)row.FindViewById(Resource.Id.comment);
 
-            countryName.Text = coment.comment;
+            commentText.Text = coment.comment;
             // left picks bubble_a, otherwise bubble_b.
-            countryName.SetBackgroundResource(coment.left ? Resource.Drawable.bubble_a : Resource.Drawable.bubble_b);
+            commentText.SetBackgroundResource(coment.left ? Resource.Drawable.bubble_a : Resource.Drawable.bubble_b);
 
             return row;
         }
