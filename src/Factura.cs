@@ -53,11 +53,11 @@ namespace QrSample
 
             Button button = FindViewById<Button>(Resource.Id.buttonC);
             button.SetTextColor(Color.White);
-			button.Click += task1;
+			button.Click += scan;
 
             Button button2 = FindViewById<Button>(Resource.Id.buttonC2);
             button2.SetTextColor(Color.White);
-			button2.Click += task2;
+			button2.Click += exit;
 
             this.e = FindViewById<TextView>(Resource.Id.resulttext);
             this.r = FindViewById<TextView>(Resource.Id.resulttext2);
@@ -102,13 +102,13 @@ namespace QrSample
 			Google.Analytics.Tracking.EasyTracker.GetInstance(this).ActivityStop(this);
 		}
 
-        private void task1(object sender, EventArgs eventArgs)
+        private void scan(object sender, EventArgs eventArgs)
         {
 			Intent myIntent = new Intent(this, typeof(QrScannerActivity));
 			this.StartActivity(myIntent);
         }
 
-		private void task2(object sender, EventArgs eventArgs)
+		private void exit(object sender, EventArgs eventArgs)
 		{
 			// The process is killed right after, so Finish is only reached if the kill does not
 			// take effect at once.
@@ -148,9 +148,9 @@ namespace QrSample
 
                     if(parame.Length==4)
                     {
-                        // The parts array goes in as the user state, and call reads it back to
-                        // fill the fields.
-                        this.cs.ConsultaCompleted+=call;
+                        // The parts array goes in as the user state, and consultaCompleted reads it
+                        // back to fill the fields.
+                        this.cs.ConsultaCompleted+=consultaCompleted;
                         this.cs.ConsultaAsync(query, parame);
                     }
                     else
@@ -178,7 +178,7 @@ namespace QrSample
 			}
 		}
 
-        private void call(object sender, ConsultaCompletedEventArgs ev){
+        private void consultaCompleted(object sender, ConsultaCompletedEventArgs ev){
             try
             {
                 if (!ev.Cancelled)
@@ -216,7 +216,7 @@ namespace QrSample
 						{
 							Servicio rr = new Servicio();
 							rr.Timeout = 20000;
-                        	rr.registroCompleted += call2;
+                        	rr.registroCompleted += registroCompleted;
 							rr.registroAsync(id_dispositivo, "1");
 						}
 						else
@@ -246,7 +246,7 @@ namespace QrSample
 		/// Stores reg=1 only when the call was not cancelled, so a cancelled call leaves the send
 		/// to be retried next time.
 		/// </summary>
-		private void call2(object sender, registroCompletedEventArgs ev)
+		private void registroCompleted(object sender, registroCompletedEventArgs ev)
 		{
 			try
 			{

@@ -27,7 +27,7 @@ namespace QrSample
 
 			Button button = FindViewById<Button>(Resource.Id.buttonMe);
 			button.SetTextColor(Color.White);
-			button.Click += task1;
+			button.Click += scan;
 		}
 
 		protected override void OnStart()
@@ -46,7 +46,7 @@ namespace QrSample
 			Google.Analytics.Tracking.EasyTracker.GetInstance(this).ActivityStop(this);
 		}
 
-        private void task1(object sender, EventArgs eventArgs)
+        private void scan(object sender, EventArgs eventArgs)
         {
 			Intent myIntent = new Intent(this, typeof(QrScannerActivity));
 			this.StartActivity(myIntent);

@@ -30,7 +30,7 @@ namespace QrSample
 
 			Button button = FindViewById<Button>(Resource.Id.msg_back);
 			button.SetTextColor(Color.White);
-			button.Click += task1;
+			button.Click += clearAndExit;
 		}
 
 		protected override void OnStart()
@@ -81,7 +81,7 @@ namespace QrSample
 		{
 			return base.DispatchKeyEvent(e);
 		}
-		private void task1(object sender, EventArgs eventArgs)
+		private void clearAndExit(object sender, EventArgs eventArgs)
 		{
 			OnDestroy();
 			// Clearing the preferences also resets "reg" and "last_msg", so the next validation
