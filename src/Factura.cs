@@ -25,11 +25,11 @@ namespace QrSample
     public class Factura : Activity, IObserver
     {
         private ProgressDialog pd;
-        private TextView e;
-        private TextView r;
-        private TextView t;
-        private TextView f;
-        private TextView es;
+        private TextView emisor;
+        private TextView receptor;
+        private TextView total;
+        private TextView folio;
+        private TextView estado;
         private ConsultaCFDIService cs;
 
         /// <summary>
@@ -59,11 +59,11 @@ namespace QrSample
             button2.SetTextColor(Color.White);
 			button2.Click += exit;
 
-            this.e = FindViewById<TextView>(Resource.Id.resulttext);
-            this.r = FindViewById<TextView>(Resource.Id.resulttext2);
-            this.t = FindViewById<TextView>(Resource.Id.resulttext3);
-            this.f = FindViewById<TextView>(Resource.Id.resulttext4);
-            this.es = FindViewById<TextView>(Resource.Id.resulttext5);
+            this.emisor = FindViewById<TextView>(Resource.Id.resulttext);
+            this.receptor = FindViewById<TextView>(Resource.Id.resulttext2);
+            this.total = FindViewById<TextView>(Resource.Id.resulttext3);
+            this.folio = FindViewById<TextView>(Resource.Id.resulttext4);
+            this.estado = FindViewById<TextView>(Resource.Id.resulttext5);
 
             this.cs = new ConsultaCFDIService();
             // Timeout in milliseconds: 20000 is 20 seconds before the SOAP call gives up.
@@ -185,8 +185,8 @@ namespace QrSample
                 {
                     string[] userState = (string[])ev.UserState;
 
-                    e.Text = userState[0];
-                    r.Text = userState[1];
+                    emisor.Text = userState[0];
+                    receptor.Text = userState[1];
                     // The total is formatted with '.' for decimals and ',' for groups whatever the
                     // device locale, always with two decimals: "1234.5" shows as "$1,234.50".
                     Java.Math.BigDecimal tot = new Java.Math.BigDecimal(userState[2]);
@@ -196,11 +196,11 @@ namespace QrSample
                     DecimalFormat df = new DecimalFormat("###,###.##", dfs);
                     df.MaximumFractionDigits = 2; df.MinimumFractionDigits = 2;
                     string forma = df.Format(tot);
-                    t.Text = "$" + forma;
-                    f.Text = userState[3];
+                    total.Text = "$" + forma;
+                    folio.Text = userState[3];
 
                     Acuse Ac = ev.Result;
-                    es.Text = Ac.Estado;
+                    estado.Text = Ac.Estado;
 
                     // The flag "reg" (0 by default) records whether the device id was already sent
                     // to the registration service, so the send happens once per install until the
