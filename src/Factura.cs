@@ -205,7 +205,7 @@ namespace QrSample
                     // The flag "reg" (0 by default) records whether the device id was already sent
                     // to the registration service, so the send happens once per install until the
                     // preferences are cleared.
-                    Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, 0);
+                    Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, FileCreationMode.Private);
 					int reg = prefs.GetInt("reg", 0);
 					if (reg == 0)
 					{
@@ -253,7 +253,7 @@ namespace QrSample
                 if (!ev.Cancelled)
                 {
                     string[] userState = ev.Result;
-                    Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, 0);
+                    Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, FileCreationMode.Private);
 					Android.Content.ISharedPreferencesEditor editor = prefs.Edit();
 					editor.PutInt("reg", 1);
 					editor.Commit();

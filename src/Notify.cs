@@ -48,7 +48,7 @@ namespace QrSample
 				{
 					try
 					{
-						Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, 0);
+						Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, FileCreationMode.Private);
 						adapter.Add(new OneComment(false, prefs.GetString("last_msg", "")));
 						// Scrolls to the newest entry; Count comes from the adapter's own list.
 						lv.SetSelection(lv.Count - 1);
@@ -86,7 +86,7 @@ namespace QrSample
 			OnDestroy();
 			// Clearing the preferences also resets "reg" and "last_msg", so the next validation
 			// registers the device id again.
-			Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, 0);
+			Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(this.PackageName, FileCreationMode.Private);
 			Android.Content.ISharedPreferencesEditor editor = prefs.Edit();
 			editor.Clear();
 			editor.Commit();

@@ -97,7 +97,7 @@ namespace QrSample
                 string rt = x.ToString();
 
                 createNotification("Factura Light dice:", rt);
-                Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(context.PackageName, 0);
+                Android.Content.ISharedPreferences prefs = this.GetSharedPreferences(context.PackageName, FileCreationMode.Private);
                 Android.Content.ISharedPreferencesEditor editor = prefs.Edit();
                 // The last text is kept under "last_msg" in the same preferences file that Notify
                 // clears.

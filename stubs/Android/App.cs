@@ -9,6 +9,8 @@ using Android.Views;
 
 namespace Android.Content
 {
+	public enum FileCreationMode { Private }
+
 	public class Context
 	{
 		// Each service's value is the name of the class that stands in for it.
@@ -18,7 +20,7 @@ namespace Android.Content
 
 		public object GetSystemService(string name) => Activator.CreateInstance(Type.GetType(name));
 
-		public ISharedPreferences GetSharedPreferences(string name, int mode) => Device.Preferences.GetOrAdd(name, n => new SharedPreferences());
+		public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => Device.Preferences.GetOrAdd(name, n => new SharedPreferences());
 
 		public void StartActivity(Intent intent) => Device.StartActivity(intent);
 	}

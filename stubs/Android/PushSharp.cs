@@ -28,7 +28,7 @@ namespace PushSharp.Client
 			Device.Broadcast(intent);
 		}
 
-		public static string GetRegistrationId(Context context) => context.GetSharedPreferences(Gcm, 0).GetString("registration_id", "");
+		public static string GetRegistrationId(Context context) => context.GetSharedPreferences(Gcm, FileCreationMode.Private).GetString("registration_id", "");
 	}
 
 	// Hands each intent to a new service on a worker thread, as an IntentService does.
@@ -55,7 +55,7 @@ namespace PushSharp.Client
 			else if (intent.Action == PushClient.Registration)
 			{
 				string id = intent.GetStringExtra("registration_id");
-				GetSharedPreferences(PushClient.Gcm, 0).Edit().PutString("registration_id", id);
+				GetSharedPreferences(PushClient.Gcm, FileCreationMode.Private).Edit().PutString("registration_id", id);
 				OnRegistered(this, id);
 			}
 		}
